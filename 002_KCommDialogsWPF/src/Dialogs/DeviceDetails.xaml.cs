@@ -276,7 +276,7 @@ namespace KCommDialogsWPF.Dialogs
             // to the device.
             detail.Value = currTextbox.Text;
             if (KMessageBox.KMessageBoxResult.Yes == KMessageBox.Show(this,
-                "This will set the new value to the device, are you sure?", "Warning!", KMessageBox.KMessageBoxButton.YesNo, KMessageBox.KMessageBoxImage.Warning))
+                "This will set the new value to the device, are you sure?", "Warning!", KMessageBox.KMessageBoxButton.YesNo, KMessageBox.KMessageBoxImage.WARNING))
             {
                 string msg = connect.setDeviceDetail(detail);
                 // Success means the device's reply contains the new text. An empty new value
