@@ -1,6 +1,8 @@
 using KComm;
 using KComm.Connections;
 using KComm.Protocols;
+using KCommDialogsWPF.Dialogs;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -10,11 +12,24 @@ namespace KCommDialogsWPF
 	public partial class MainWindow : Window
 	{
         /// <summary>
-        /// This window holds only a label and has no logic of its own.
+        /// Once loaded, this window opens the connection dialog over itself and, when a device is
+        /// connected, that device's details with editing on.
         /// </summary>
         public MainWindow()
 		{
 			this.InitializeComponent();
+			Loaded += delegate
+			{
+				ConnectionDlg connection = new ConnectionDlg();
+				if (connection.ShowDialog(this) == true)
+				{
+					DeviceDetails details = new DeviceDetails();
+					details.SetConnection(connection.connect);
+					details.SetEditable(true);
+					details.SetGroupIdsToPresent(new List<string> { "Unit Info", "Connectivity" });
+					details.ShowDialog(this);
+				}
+			};
         }
     }
 }

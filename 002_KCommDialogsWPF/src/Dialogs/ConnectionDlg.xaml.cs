@@ -144,6 +144,13 @@ namespace KCommDialogsWPF.Dialogs
 		/// <param name="kid">Message target (Telvilor ID)</param>
 		private void protocol_dataReceived(string[] data, string type, int kid)
 		{
+			// Called on the connection's reader thread; Close must run on the dialog's own.
+			if (!Dispatcher.CheckAccess())
+			{
+				Dispatcher.BeginInvoke(new protocol_dataReceivedDelegate(protocol_dataReceived), data, type, kid);
+				return;
+			}
+
 			// data must have at least one element or this line throws.
 			Console.WriteLine("DATA " + data[0]);
 
@@ -391,7 +398,7 @@ namespace KCommDialogsWPF.Dialogs
 
 						if (!login.passwordOk)
 						{
-							KMessageBox.Show(this, "Error", "Security is activated on this device.", KMessageBox.KMessageBoxButton.OK, KMessageBox.KMessageBoxImage.ERROR);
+							KMessageBox.Show(this, "Security is activated on this device.", "Error", KMessageBox.KMessageBoxButton.OK, KMessageBox.KMessageBoxImage.ERROR);
 
 							// Setting DialogResult closes the dialog, so a failed login ends the
 							// dialog instead of allowing another try.
