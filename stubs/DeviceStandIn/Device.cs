@@ -42,7 +42,15 @@ namespace DeviceStandIn
                 while (true)
                 {
                     IPEndPoint from = null;
-                    string text = Encoding.ASCII.GetString(udp.Receive(ref from));
+                    string text;
+                    try
+                    {
+                        text = Encoding.ASCII.GetString(udp.Receive(ref from));
+                    }
+                    catch (SocketException)
+                    {
+                        continue; // Windows reports here a client that has gone away.
+                    }
                     foreach (string line in text.Split('\r', '\n'))
                         if (line.Length > 0)
                         {

@@ -264,7 +264,7 @@ namespace KComm.Connections
 
         protected override byte[] Receive(int timeout)
         {
-            client.ReceiveTimeout = timeout;
+            client.Client.ReceiveTimeout = timeout;
             byte[] buffer = new byte[1024];
             try
             {
