@@ -71,6 +71,21 @@ namespace KCommDialogs.Tests
                 Assert.Contains("TypeInTargetAssembly={x:Type local:KButton}, ResourceId=" + name + "}", generic);
         }
 
+        [Fact]
+        public void Every_frame_part_that_KWindow_and_KDialog_ask_for_is_in_the_theme()
+        {
+            string frame = File.ReadAllText(Path.Combine(Sources.Root, "001_CustomControls", "src", "Themes", "resFrameStyle.xaml"));
+            foreach (string window in new[] { "KWindow.cs", "KDialog.cs" })
+            {
+                string code = File.ReadAllText(Path.Combine(Sources.Root, "001_CustomControls", "src", window));
+                foreach (Match part in Regex.Matches(code, @"""(PART_\w+)"""))
+                    Assert.Contains("x:Name=\"" + part.Groups[1].Value + "\"", generic + frame);
+                foreach (Match border in Regex.Matches(code, @"GetSizableBorder\(""(\w+)""\)"))
+                    Assert.Contains("<Path x:Name=\"" + border.Groups[1].Value + "\"", frame);
+                Assert.Contains("<local:KLoading x:Name=\"PART_kLoading\"", frame);
+            }
+        }
+
         private static HashSet<string> ReadResourceNames()
         {
             using (PEReader pe = new PEReader(File.OpenRead(dllPath)))
