@@ -1,6 +1,6 @@
 // Stand-in for KComm (the device maker's library, which can't be had): the protocols that
-// ConnectionDlg chooses from. They all share this stand-in's one line form; each received line is
-// handed on to the dataReceived event.
+// ConnectionDlg chooses from, and the device details. The protocols all share this stand-in's one
+// line form; each received line is handed on to the dataReceived event.
 using System;
 
 namespace KComm.Protocols
