@@ -173,9 +173,9 @@ namespace KComm.Connections
                     string line = readLine(Timeout.Infinite);
                     if (line == null)
                         continue;
-                    received.Add(line);
                     if (protocol != null)
                         protocol.lineReceived(line);
+                    received.Add(line);
                 }
             }
             catch (Exception)
