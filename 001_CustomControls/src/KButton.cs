@@ -34,7 +34,7 @@ namespace CustomControls
 
         // Brush - スケルトン部分のカラー定義  
         public static readonly DependencyProperty GlowColorProperty =
-            DependencyProperty.Register("GlowColor", typeof(SolidColorBrush), typeof(KButton));
+            DependencyProperty.Register("GlowColor", typeof(Brush), typeof(KButton));
 
         // ControlTemplate - ハイライトのテンプレートを定義するプロパティ
         public static readonly DependencyProperty HighlightAppearanceProperty =
@@ -61,9 +61,7 @@ namespace CustomControls
         // ブラシ
         public Brush GlowColor
         {
-            // The getter casts to SolidColorBrush although the property type is Brush, so it
-            // throws if any other Brush kind is stored.
-            get { return (SolidColorBrush)GetValue(GlowColorProperty); }
+            get { return (Brush)GetValue(GlowColorProperty); }
             set { SetValue(GlowColorProperty, value); }
         }
 
