@@ -334,28 +334,28 @@ namespace CustomControls
             {
                 // Obtain width/height offset
                 offset.Y = ptMousePosition.Y;
-                // Width and Height are NaN until set, which makes these offsets NaN.
-                offset.X = Width - ptMousePosition.X;
+                // ActualWidth and ActualHeight, because Width and Height are NaN until set.
+                offset.X = ActualWidth - ptMousePosition.X;
             }
             else if (borderSegment == _sizingBorderRight)
             {
                 // Obtain width offset
-                offset.X = Width - ptMousePosition.X;
+                offset.X = ActualWidth - ptMousePosition.X;
             }
             else if (borderSegment == _sizingBorderBottomRight)
             {
                 // Obtain width/height offset
-                offset.X = Width - ptMousePosition.X;
-                offset.Y = Height - ptMousePosition.Y;
+                offset.X = ActualWidth - ptMousePosition.X;
+                offset.Y = ActualHeight - ptMousePosition.Y;
             }
             else if (borderSegment == _sizingBorderBottom)
             {
                 // Obtain height offset
-                offset.Y = Height - ptMousePosition.Y;
+                offset.Y = ActualHeight - ptMousePosition.Y;
             }
             else if (borderSegment == _sizingBorderBottomLeft)
             {
-                offset.Y = Height - ptMousePosition.Y;
+                offset.Y = ActualHeight - ptMousePosition.Y;
                 offset.X = ptMousePosition.X;
             }
 
@@ -364,51 +364,55 @@ namespace CustomControls
 
         private void PerformResize(Point ptMousePosition, Path borderSegment)
         {
+            // The left and top edges move no further than leaves MinWidth and MinHeight, so a drag
+            // past the opposite edge stops there instead of making the size negative.
+            double deltaX = Math.Min(ptMousePosition.X - _ptCursorOffset.X, ActualWidth - MinWidth);
+            double deltaY = Math.Min(ptMousePosition.Y - _ptCursorOffset.Y, ActualHeight - MinHeight);
+
             if (borderSegment == _sizingBorderLeft)
             {
                 // Moving the left edge by a delta shifts Left and shrinks Width equally, so the
-                // right edge stays put. No minimum is checked, so a large drag can make Width
-                // negative and throw.
-                Left += ptMousePosition.X - _ptCursorOffset.X;
-                Width -= ptMousePosition.X - _ptCursorOffset.X;
+                // right edge stays put.
+                Left += deltaX;
+                Width = ActualWidth - deltaX;
             }
             else if (borderSegment == _sizingBorderTopLeft)
             {
-                Left += ptMousePosition.X - _ptCursorOffset.X;
-                Width -= ptMousePosition.X - _ptCursorOffset.X;
-                Top += ptMousePosition.Y - _ptCursorOffset.Y;
-                Height -= ptMousePosition.Y - _ptCursorOffset.Y;
+                Left += deltaX;
+                Width = ActualWidth - deltaX;
+                Top += deltaY;
+                Height = ActualHeight - deltaY;
             }
             else if (borderSegment == _sizingBorderTop)
             {
-                Top += ptMousePosition.Y - _ptCursorOffset.Y;
-                Height -= ptMousePosition.Y - _ptCursorOffset.Y;
+                Top += deltaY;
+                Height = ActualHeight - deltaY;
             }
             else if (borderSegment == _sizingBorderTopRight)
             {
                 // Right edges set Width absolutely: cursor 500 plus offset 4 gives Width 504.
-                Width = ptMousePosition.X + _ptCursorOffset.X;
-                Top += ptMousePosition.Y - _ptCursorOffset.Y;
-                Height -= ptMousePosition.Y - _ptCursorOffset.Y;
+                Width = Math.Max(MinWidth, ptMousePosition.X + _ptCursorOffset.X);
+                Top += deltaY;
+                Height = ActualHeight - deltaY;
             }
             else if (borderSegment == _sizingBorderRight)
             {
-                Width = ptMousePosition.X + _ptCursorOffset.X;
+                Width = Math.Max(MinWidth, ptMousePosition.X + _ptCursorOffset.X);
             }
             else if (borderSegment == _sizingBorderBottomRight)
             {
-                Width = ptMousePosition.X + _ptCursorOffset.X;
-                Height = ptMousePosition.Y + _ptCursorOffset.Y;
+                Width = Math.Max(MinWidth, ptMousePosition.X + _ptCursorOffset.X);
+                Height = Math.Max(MinHeight, ptMousePosition.Y + _ptCursorOffset.Y);
             }
             else if (borderSegment == _sizingBorderBottom)
             {
-                Height = ptMousePosition.Y + _ptCursorOffset.Y;
+                Height = Math.Max(MinHeight, ptMousePosition.Y + _ptCursorOffset.Y);
             }
             else if (borderSegment == _sizingBorderBottomLeft)
             {
-                Left += ptMousePosition.X - _ptCursorOffset.X;
-                Width -= ptMousePosition.X - _ptCursorOffset.X;
-                Height = ptMousePosition.Y + _ptCursorOffset.Y;
+                Left += deltaX;
+                Width = ActualWidth - deltaX;
+                Height = Math.Max(MinHeight, ptMousePosition.Y + _ptCursorOffset.Y);
             }
         }
         #endregion
