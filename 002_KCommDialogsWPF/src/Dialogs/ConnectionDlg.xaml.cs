@@ -199,9 +199,15 @@ namespace KCommDialogsWPF.Dialogs
 				{
 
 					sparams.Port = cmbxSerialPort.Text;
-					// int.Parse throws on an empty or non-numeric baud text, and no try block
-					// surrounds this call.
-					sparams.baud = int.Parse(cmbxSerialBaudRate.Text);
+					try
+					{
+						sparams.baud = int.Parse(cmbxSerialBaudRate.Text);
+					}
+					catch
+					{
+						// A baud rate that is empty or not a number falls back to 115200.
+						sparams.baud = 115200;
+					};
 					sparams.connection_type = KComm.Parameters.CONNECTION_TYPE.RS232;
 				}
 
@@ -224,7 +230,12 @@ namespace KCommDialogsWPF.Dialogs
 
 					ConnectionParamsUDP cpu = new ConnectionParamsUDP();
 					string ipAddress = tb_udpAddress.Text;
-					cpu.ipAddress = IPAddress.Parse(ipAddress);
+					// An address has nothing to fall back to, so a bad one is shown and nothing is sent.
+					if (!IPAddress.TryParse(ipAddress, out cpu.ipAddress))
+					{
+						KMessageBox.Show("The IP address is not valid.", "Error");
+						return;
+					}
 
 					try
 					{
@@ -232,8 +243,7 @@ namespace KCommDialogsWPF.Dialogs
 					}
 					catch
 					{
-						// A port that is empty or not a number falls back to 50000; a bad IP
-						// address is not caught here and throws before this point.
+						// A port that is empty or not a number falls back to 50000.
 						cpu.port = 50000;
 					};
 					cpu.connection_type = KComm.Parameters.CONNECTION_TYPE.UDP;
@@ -249,7 +259,11 @@ namespace KCommDialogsWPF.Dialogs
 				{
 					ConnectionParamsTCP cpu = new ConnectionParamsTCP();
 					string ipAddress = tb_udpAddress.Text;
-					cpu.ipAddress = IPAddress.Parse(ipAddress);
+					if (!IPAddress.TryParse(ipAddress, out cpu.ipAddress))
+					{
+						KMessageBox.Show("The IP address is not valid.", "Error");
+						return;
+					}
 
 					try
 					{
@@ -346,10 +360,10 @@ namespace KCommDialogsWPF.Dialogs
 			try
 			{
 
-				// Telvilor_GIL needs a separate short-lived connection first: it sends one
-				// command, waits 500 ms, then disconnects before the main connection opens. On
-				// serial it runs at 9600 baud and then sets the shared params to 115200 for the
-				// main connection.
+				// Telvilor_GIL needs a separate short-lived connection first, over the same transport
+				// as the main one: it sends one command, waits 500 ms, then disconnects before the
+				// main connection opens. On serial it runs at 9600 baud and then sets the shared
+				// params to 115200 for the main connection.
 				if (protocol == ProtocolName.Telvilor_GIL)
 				{
 					ConnectionParams con_params_enabling_serial;
@@ -365,8 +379,12 @@ namespace KCommDialogsWPF.Dialogs
 						conn_for_enable = new ConnectionSerial();
 						((ConnectionParamSerial)con_params_enabling_serial).baud = 9600;
 					}
-					else
+					else if (rbnUSB.IsChecked == true)
+						conn_for_enable = new ConnectionSerial();
+					else if (IsUDP)
 						conn_for_enable = new ConnectionUDP();
+					else
+						conn_for_enable = new ConnectionTCP();
 
 
 					conn_for_enable.addConnectionParams(con_params_enabling_serial);
@@ -469,6 +487,14 @@ namespace KCommDialogsWPF.Dialogs
 
 		private void KDialog_Loaded(object sender, RoutedEventArgs e)
 		{
+			// TelvilorDevicesOnly is cleared after the constructor listed the USB ports, so they are
+			// listed again, keeping the saved port.
+			if (!TelvilorDevicesOnly)
+			{
+				string usbPort = cmbUSBPorts.Text;
+				btnRefreshPorts_Click(this, null);
+				cmbUSBPorts.Text = usbPort;
+			}
 			// A defaultPort set before loading overrides the saved port text.
 			if (!string.IsNullOrEmpty(defaultPort))
 				tb_udpPort.Text = defaultPort;
