@@ -271,17 +271,15 @@ namespace KCommDialogsWPF.Dialogs
             KTextBox currTextbox = (KTextBox)tableRow.Children.Cast<UIElement>().First(c => Grid.GetRow(c) == buttonRow && Grid.GetColumn(c) == textBoxColumn);
             DeviceDetail detail = (DeviceDetail)currTextbox.Tag;
 
-            // The edited text is written into the shared DeviceDetail before the user confirms. If
-            // the user answers No, the object still holds the new text even though nothing is sent
-            // to the device.
-            detail.Value = currTextbox.Text;
             if (KMessageBox.KMessageBoxResult.Yes == KMessageBox.Show(this,
                 "This will set the new value to the device, are you sure?", "Warning!", KMessageBox.KMessageBoxButton.YesNo, KMessageBox.KMessageBoxImage.WARNING))
             {
+                // The shared DeviceDetail takes the edited text only once the user confirms.
+                detail.Value = currTextbox.Text;
                 string msg = connect.setDeviceDetail(detail);
-                // Success means the device's reply contains the new text. An empty new value
-                // therefore always counts as a success.
-                if (msg.Contains(currTextbox.Text))
+                // Success means the device's reply contains the new text; every reply contains an
+                // empty one, so an empty new value can't show a success.
+                if (currTextbox.Text.Length > 0 && msg.Contains(currTextbox.Text))
                 {
                     KMessageBox.Show("Change set successfully.");
                     // A change in the "Connectivity" group means the user must reconnect with the
