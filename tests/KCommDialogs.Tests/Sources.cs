@@ -14,8 +14,8 @@ namespace KCommDialogs.Tests
 
         public static IEnumerable<string> Files(string pattern)
         {
-            return new[] { "001_CustomControls", "002_KCommDialogsWPF" }
-                .SelectMany(part => Directory.GetFiles(Path.Combine(Root, part, "src"), pattern, SearchOption.AllDirectories))
+            return new[] { "CustomControls", "KCommDialogsWPF" }
+                .SelectMany(part => Directory.GetFiles(Path.Combine(Root, part), pattern, SearchOption.AllDirectories))
                 .Where(f => !f.Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar)
                          && !f.Contains(Path.DirectorySeparatorChar + "bin" + Path.DirectorySeparatorChar));
         }

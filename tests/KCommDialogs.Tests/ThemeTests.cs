@@ -21,7 +21,7 @@ namespace KCommDialogs.Tests
         private static readonly string dllPath = typeof(ThemeTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
             .Single(a => a.Key == "CustomControls").Value;
 
-        private static readonly string generic = File.ReadAllText(Path.Combine(Sources.Root, "001_CustomControls", "src", "Themes", "Generic.xaml"));
+        private static readonly string generic = File.ReadAllText(Path.Combine(Sources.Root, "CustomControls", "Themes", "Generic.xaml"));
 
         [Fact]
         public void Every_pack_path_named_in_the_sources_is_a_resource_of_the_library()
@@ -56,7 +56,7 @@ namespace KCommDialogs.Tests
         [Fact]
         public void Every_style_the_controls_look_up_is_a_key_of_the_generic_dictionary()
         {
-            foreach (string file in Sources.Files("*.cs").Where(f => f.Contains("001_CustomControls")))
+            foreach (string file in Sources.Files("*.cs").Where(f => f.StartsWith(Path.Combine(Sources.Root, "CustomControls") + Path.DirectorySeparatorChar)))
             {
                 string code = File.ReadAllText(file);
                 string type = Regex.Match(code, @"class (\w+)").Groups[1].Value;
@@ -66,7 +66,7 @@ namespace KCommDialogs.Tests
                     Assert.Matches(@"<Style TargetType=""\{x:Type local:" + type + @"\}""", generic);
             }
 
-            string highlights = File.ReadAllText(Path.Combine(Sources.Root, "001_CustomControls", "src", "Highlight.cs"));
+            string highlights = File.ReadAllText(Path.Combine(Sources.Root, "CustomControls", "Highlight.cs"));
             foreach (string name in Regex.Match(highlights, @"enum Highlight \{([^}]*)\}").Groups[1].Value.Split(',').Select(n => n.Trim()))
                 Assert.Contains("TypeInTargetAssembly={x:Type local:KButton}, ResourceId=" + name + "}", generic);
         }
@@ -74,10 +74,10 @@ namespace KCommDialogs.Tests
         [Fact]
         public void Every_frame_part_that_KWindow_and_KDialog_ask_for_is_in_the_theme()
         {
-            string frame = File.ReadAllText(Path.Combine(Sources.Root, "001_CustomControls", "src", "Themes", "resFrameStyle.xaml"));
+            string frame = File.ReadAllText(Path.Combine(Sources.Root, "CustomControls", "Themes", "resFrameStyle.xaml"));
             foreach (string window in new[] { "KWindow.cs", "KDialog.cs" })
             {
-                string code = File.ReadAllText(Path.Combine(Sources.Root, "001_CustomControls", "src", window));
+                string code = File.ReadAllText(Path.Combine(Sources.Root, "CustomControls", window));
                 foreach (Match part in Regex.Matches(code, @"""(PART_\w+)"""))
                     Assert.Contains("x:Name=\"" + part.Groups[1].Value + "\"", generic + frame);
                 foreach (Match border in Regex.Matches(code, @"GetSizableBorder\(""(\w+)""\)"))
