@@ -211,15 +211,14 @@ namespace CustomControls
         }
 
         /// <summary>
-        /// Despite the parameter name, only the low 24 bits are read as RGB and the result is
-        /// always opaque; any alpha byte is ignored. Example: 0x5f6063 gives R=0x5f, G=0x60,
-        /// B=0x63.
+        /// Only the low 24 bits are read as RGB and the result is always opaque; any alpha byte is
+        /// ignored. Example: 0x5f6063 gives R=0x5f, G=0x60, B=0x63.
         /// </summary>
-        public static System.Windows.Media.Color getRGBColor(int argb)
+        public static System.Windows.Media.Color getRGBColor(int rgb)
         {
-            byte r = (byte)((argb & 0xFF0000) >> 16);
-            byte g = (byte)((argb & 0x00FF00) >> 8);
-            byte b = (byte)((argb & 0x0000FF));
+            byte r = (byte)((rgb & 0xFF0000) >> 16);
+            byte g = (byte)((rgb & 0x00FF00) >> 8);
+            byte b = (byte)((rgb & 0x0000FF));
             return System.Windows.Media.Color.FromRgb(r, g, b);
         }
 

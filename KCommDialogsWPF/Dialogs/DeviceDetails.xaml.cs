@@ -29,7 +29,7 @@ namespace KCommDialogsWPF.Dialogs
         public DeviceDetails()
         {
             InitializeComponent();
-            // The animation is started here and stopped only at the end of PresentDeatils. If
+            // The animation is started here and stopped only at the end of PresentDetails. If
             // there is no connection, Loaded returns early and nothing stops it from this dialog.
             BeginLoadingAnimation(100, 7000);
         }
@@ -79,15 +79,15 @@ namespace KCommDialogsWPF.Dialogs
             {
                 generalList = new List<DeviceDetail>();
                 connect.retrieveDeviceDetailsByGroupID(ref generalList, id);
-                // generalDetails[i] holds the details for groupIds[i]. PresentDeatils depends on
+                // generalDetails[i] holds the details for groupIds[i]. PresentDetails depends on
                 // this index pairing for the group titles.
                 generalDetails.Add(generalList);
             }
 
-            PresentDeatils();
+            PresentDetails();
         }
 
-        private void PresentDeatils()
+        private void PresentDetails()
         {
             // The table stays hidden while its grid is rebuilt and is shown again only after every
             // group has been added.

@@ -41,8 +41,8 @@ namespace KCommDialogsWPF.Dialogs
             string[] parameters = { mode, pass };
             // Any reply containing "OK" counts as a successful login. Anything else shows the
             // error label and keeps the dialog open for another try.
-            string reslut = currentConnection.SendCommandWaitResponse("LOGIN", parameters, false, false);
-            if (reslut.Contains("OK"))
+            string result = currentConnection.SendCommandWaitResponse("LOGIN", parameters, false, false);
+            if (result.Contains("OK"))
             {
                 // Only a password the device accepted is kept for the caller.
                 password = pass;
