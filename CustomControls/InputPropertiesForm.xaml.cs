@@ -172,7 +172,7 @@ namespace CustomControls
 
 
 
-            if ((indexIcon < 0) || (indexIcon >= 7))
+            if ((indexIcon < 0) || (indexIcon >= images.Length))
 
             {
 
