@@ -96,9 +96,6 @@ namespace CustomControls
         /// </summary>
         private void UpdateFrameSettings()
         {
-            // Local variables.
-            ThreadStart resizingFrame = null;
-
             if (!(_customFrame == null))
             {
                 switch (WindowState)
@@ -108,16 +105,8 @@ namespace CustomControls
                         // Update look and feel.
                         UpdateFrameAppearance(GetResourceDictionaryFileName(WindowState.Normal));
 
-                        if (resizingFrame == null)
-                        {
-                            resizingFrame = delegate
-                            {
-                                UpdateFrameBehavior();
-                            };
-                        }
-
                         // Each call queues another title bar hookup, adding another drag handler.
-                        new Thread(resizingFrame).Start();
+                        new Thread(UpdateFrameBehavior).Start();
 
                         break;
 
@@ -128,7 +117,7 @@ namespace CustomControls
                             // Update look and feel.
                             UpdateFrameAppearance(GetResourceDictionaryFileName(WindowState.Maximized));
                         }
-                        catch (System.IO.IOException ioe)
+                        catch (System.IO.IOException)
                         {
                             UpdateFrameAppearance(GetResourceDictionaryFileName(WindowState.Normal));
                         }

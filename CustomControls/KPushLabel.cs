@@ -124,23 +124,23 @@ namespace CustomControls
                 if (Selected)
                 {
                     BackgroundColor = new SolidColorBrush(KStyle.K_STYE_BUTTON_OVER);
-                    TextColor = new SolidColorBrush((System.Windows.Media.Colors.White));
+                    TextColor = new SolidColorBrush(System.Windows.Media.Colors.White);
                 }
                 else 
                 {
-                    BackgroundColor = new SolidColorBrush((System.Windows.Media.Colors.Silver));
-                    TextColor = new SolidColorBrush((System.Windows.Media.Colors.Black));
+                    BackgroundColor = new SolidColorBrush(System.Windows.Media.Colors.Silver);
+                    TextColor = new SolidColorBrush(System.Windows.Media.Colors.Black);
                 }
             }
             else if (Selected)
             {
                 BackgroundColor = new SolidColorBrush(KStyle.K_STYE_BUTTON_NORMAL);
-                TextColor = new SolidColorBrush((System.Windows.Media.Colors.White));
+                TextColor = new SolidColorBrush(System.Windows.Media.Colors.White);
             }
             else
             {
-                BackgroundColor = new SolidColorBrush((System.Windows.Media.Colors.White));
-                TextColor = new SolidColorBrush((System.Windows.Media.Colors.Black));
+                BackgroundColor = new SolidColorBrush(System.Windows.Media.Colors.White);
+                TextColor = new SolidColorBrush(System.Windows.Media.Colors.Black);
             }
 
             // A null or empty icon string leaves CurrentSideIcon as it was, so the previous

@@ -34,8 +34,8 @@ namespace CustomControls
         public static System.Windows.Media.Color K_STYLE_BUTTON_SHADOW = getRGBColor(0x999999);
         public static System.Windows.Media.Color K_STYLE_ERROR_COLOR = getRGBColor(0xa90231);
         // Button colors
-        public static System.Windows.Media.Color K_STYLE_BUTTON_SHADOW_LINE = getRGBColor((byte)0xda, 0x999999);
-        public static System.Windows.Media.Color K_STYLE_BUTTON_SHADOW_OUTLINE = getRGBColor((byte)0x3f, 0x999999);
+        public static System.Windows.Media.Color K_STYLE_BUTTON_SHADOW_LINE = getRGBColor(0xda, 0x999999);
+        public static System.Windows.Media.Color K_STYLE_BUTTON_SHADOW_OUTLINE = getRGBColor(0x3f, 0x999999);
         public static System.Windows.Media.Color K_STYLE_COLOR_DEFAULT = getRGBColor(0x5f6063);
         public static System.Windows.Media.Color K_STYLE_COLOR_DEFAULT_N = getRGBColor(0x949599);
         public static System.Windows.Media.Color K_STYLE_COLOR_DEFAULT_O = getRGBColor(0xb8b9bc);
@@ -82,7 +82,7 @@ namespace CustomControls
 
         public static System.Windows.Media.Color K_STYE_BUTTON_FONT_DISABLE = getRGBColor(0x999999);
 
-        public static System.Windows.Media.Color K_STYE_BUTTON_SHADOW = getRGBColor((byte)0x7f, 0x000000);
+        public static System.Windows.Media.Color K_STYE_BUTTON_SHADOW = getRGBColor(0x7f, 0x000000);
         public static System.Windows.Media.Color K_STYE_TOGGLE_DISABLED_FONT = getRGBColor(0x999999);
         public static System.Windows.Media.Color K_STYE_TOGGLE_DISABLED = getRGBColor(0xcccccc);
 
@@ -232,9 +232,7 @@ namespace CustomControls
             byte r = (byte)((color & 0xFF0000) >> 16);
             byte g = (byte)((color & 0x00FF00) >> 8);
             byte b = (byte)((color & 0x0000FF));
-            System.Windows.Media.Color v = System.Windows.Media.Color
-                .FromArgb(alpha, r, g, b);
-            return v;
+            return System.Windows.Media.Color.FromArgb(alpha, r, g, b);
         }
     }
 }

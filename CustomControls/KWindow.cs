@@ -120,9 +120,6 @@ namespace CustomControls
         /// </summary>
         private void UpdateFrameSettings()
         {
-            // Local variables.
-            ThreadStart resizingFrame = null;
-
             if (!(_customFrame == null))
             {
                 switch (WindowState)
@@ -132,19 +129,10 @@ namespace CustomControls
                         // Update look and feel.
                         UpdateFrameAppearance(GetResourceDictionaryFileName(WindowState.Normal));
           
-                        // Always true here, because the delegate is a fresh local each call.
-                        if (resizingFrame == null)
-                        {
-                            resizingFrame = delegate
-                            {
-                                UpdateFrameBehavior();
-                            };
-                        }
-
                         // The thread only queues work back to the dispatcher, so the hookup runs
                         // after the new resources take effect. Every return to Normal hooks the
                         // handlers again, stacking duplicate handlers.
-                        new Thread(resizingFrame).Start();
+                        new Thread(UpdateFrameBehavior).Start();
 
                         break;
 
@@ -155,7 +143,7 @@ namespace CustomControls
                             // Update look and feel.
                             UpdateFrameAppearance(GetResourceDictionaryFileName(WindowState.Maximized));
                         }
-                        catch (System.IO.IOException ioe)
+                        catch (System.IO.IOException)
                         {
                             UpdateFrameAppearance(GetResourceDictionaryFileName(WindowState.Normal));
                         }

@@ -368,9 +368,9 @@ namespace KCommDialogsWPF.Dialogs
 				{
 					ConnectionParams con_params_enabling_serial;
 
-					// This cast copies the reference, not the object, so the baud changes below
-					// also change the params already given to connect.
-					con_params_enabling_serial = (ConnectionParams)con_params;
+					// This copies the reference, not the object, so the baud changes below also
+					// change the params already given to connect.
+					con_params_enabling_serial = con_params;
 
 					Connection conn_for_enable;
 
